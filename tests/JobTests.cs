@@ -10,16 +10,6 @@ public class JobTests : StandIn
     private IAppServer AppServer { get { return Bridge; } }
     private IKNmIcfin Server { get { return Bridge; } }
 
-    private void Apply(string provider, params string[] deltas)
-    {
-        object owner = null;
-        int errors;
-        foreach (string delta in deltas)
-        {
-            Assert.Equal(DBNull.Value, AppServer.AS_ApplyUpdates(provider, delta, 0, out errors, ref owner));
-        }
-    }
-
     [Fact]
     public void AS_GetRecordsSendsDBNullParamsAsEmptyAndResetsThem()
     {

@@ -12,13 +12,13 @@ public class ReconnectTests : StandIn
     [Fact]
     public void RetryingMembersAnswerAfterOneMoreLogin()
     {
-        object owner = null;
-        int errors;
-        Bridge.AS_ApplyUpdates("bancos", "b1", 0, out errors, ref owner);
+        Apply("bancos", "b1");
         ConnectWhileDown();
         int logins = KNmIcfinService.Logins;
 
         object parameters = "";
+        object owner = null;
+        int errors;
         Assert.Equal("b1", Bridge.AS_GetRecords("bancos", -1, out errors, 0, "", ref parameters, ref owner));
         Assert.Equal(logins + 1, KNmIcfinService.Logins);
 
@@ -32,15 +32,14 @@ public class ReconnectTests : StandIn
     [Fact]
     public void MembersThatDoNotRetryThrowCOMException()
     {
-        object owner = null;
-        int errors;
-        Bridge.AS_ApplyUpdates("cuentas", "c1", 0, out errors, ref owner);
+        Apply("cuentas", "c1");
         ConnectWhileDown();
         object answer;
         COMException e = Assert.Throws<COMException>(() => Bridge.Generic(new object[] { "x" }, out answer));
         Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
 
         object parameters = "borrar";
+        object owner = null;
         Assert.Throws<COMException>(() => Bridge.AS_Execute("cuentas", "DELETE", ref parameters, ref owner));
         // The faulted channel is aborted; a member that retries then shows the command never ran.
         Bridge.Dispose();

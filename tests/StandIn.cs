@@ -26,6 +26,17 @@ public abstract class StandIn : IDisposable
         Bridge.ProgramLogin(new object[] { "ana", "secreto" }, out session, out error);
     }
 
+    /// <summary>Stores each delta under the provider; the server answers null, which arrives as DBNull.</summary>
+    protected void Apply(string provider, params string[] deltas)
+    {
+        object owner = null;
+        int errors;
+        foreach (string delta in deltas)
+        {
+            Assert.Equal(DBNull.Value, Bridge.AS_ApplyUpdates(provider, delta, 0, out errors, ref owner));
+        }
+    }
+
     /// <summary>Closes the host and opens a new one, which drops every open session.</summary>
     protected void Restart(string password)
     {
