@@ -21,7 +21,7 @@ namespace KNmIcfinBD
         int GenerarRMT(object pDataIN);
         void AsignaEmpresa(object pDataIN);
         /// <summary>
-        /// Retried once after a reconnect on timeout or lost connection.
+        /// Retried once after a reconnect when the request never reached the server.
         /// </summary>
         int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError);
         int GenericMethod(object pDataIn, out object pDataOut, out string pStError);

@@ -61,22 +61,24 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException ce) when (ce is EndpointNotFoundException || ce is CommunicationObjectFaultedException)
             {
-                // Rebuild the channel and log in again, then retry once. An exception from the
-                // retry is not caught here, so it reaches COM as it is. This retry could apply the
-                // same updates a second time if the first call reached the server.
+                // The request never reached the server: rebuild the channel and log in again, then
+                // retry once. An exception from the retry is not caught here, so it reaches COM as
+                // it is.
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 return data != null ? data : (object)System.DBNull.Value;
             }
+            catch (CommunicationException ce)
+            {
+                // The server may already have applied the updates, so they are not sent again.
+                throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + Message);
+            }
             catch (TimeoutException te)
             {
-                InicializaServer();
-                object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                return data != null ? data : (object)System.DBNull.Value;
+                throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -520,10 +522,10 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException ce) when (ce is EndpointNotFoundException || ce is CommunicationObjectFaultedException)
             {
-                // EjecutarSQL retries once after a reconnect, on both a lost connection and a
-                // timeout. The same SQL may run twice if the first call reached the server.
+                // EjecutarSQL retries once after a reconnect only when the request never reached
+                // the server.
                 InicializaServer();
                 object[] LocalDataIn = ((object[])pDataIN);
                 object[] LocalDataOut;
@@ -531,14 +533,14 @@ namespace KNmIcfinBD
                 pDataOUT = LocalDataOut;
                 return x;
             }
+            catch (CommunicationException ce)
+            {
+                // The server may already have run the transaction, so it is not sent again.
+                throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+            }
             catch (TimeoutException te)
             {
-                InicializaServer();
-                object[] LocalDataIn = ((object[])pDataIN);
-                object[] LocalDataOut;
-                int x = com.EjecutarSQL(LocalDataIn, out LocalDataOut, out pStError);
-                pDataOUT = LocalDataOut;
-                return x;
+                throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {

@@ -16,17 +16,38 @@ public class ReconnectTests : StandIn
         ConnectWhileDown();
         int logins = KNmIcfinService.Logins;
 
+        // The request never reached the server, so EjecutarSQL sends it once more.
+        object answer;
+        string error;
+        Assert.Equal(1, Bridge.EjecutarSQL(new object[] { "SELECT 1" }, out answer, out error));
+        Assert.Equal(logins + 1, KNmIcfinService.Logins);
+
+        Restart("secreto");
         object parameters = "";
         object owner = null;
         int errors;
         Assert.Equal("b1", Bridge.AS_GetRecords("bancos", -1, out errors, 0, "", ref parameters, ref owner));
-        Assert.Equal(logins + 1, KNmIcfinService.Logins);
+        Assert.Equal(logins + 2, KNmIcfinService.Logins);
+    }
 
+    [Fact]
+    public void TransactionsAreNotSentAgainAfterADroppedSession()
+    {
+        // The server may have run them before the session dropped.
         Restart("secreto");
         object answer;
         string error;
-        Assert.Equal(1, Bridge.EjecutarSQL(new object[] { "SELECT 1" }, out answer, out error));
-        Assert.Equal(logins + 2, KNmIcfinService.Logins);
+        COMException e = Assert.Throws<COMException>(() => Bridge.EjecutarSQL(new object[] { "SELECT 1" }, out answer, out error));
+        Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
+
+        // Logs in again, as the message asks.
+        Bridge.Set_Appserver("localhost", Port.ToString());
+        Bridge.ProgramLogin(new object[] { "ana", "secreto" }, out answer, out error);
+        Restart("secreto");
+        int errors;
+        object owner = null;
+        e = Assert.Throws<COMException>(() => Bridge.AS_ApplyUpdates("bancos", "b1", 0, out errors, ref owner));
+        Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
     }
 
     [Fact]
@@ -50,9 +71,10 @@ public class ReconnectTests : StandIn
     public void RefusedLoginOnReconnectThrowsTheServersText()
     {
         Restart("cambiada");
-        object answer;
-        string error;
-        COMException e = Assert.Throws<COMException>(() => Bridge.EjecutarSQL(new object[] { "SELECT 1" }, out answer, out error));
+        object parameters = "";
+        object owner = null;
+        int records;
+        COMException e = Assert.Throws<COMException>(() => Bridge.AS_GetRecords("bancos", -1, out records, 0, "", ref parameters, ref owner));
         Assert.Contains("no valido", e.Message);
     }
 }
