@@ -597,13 +597,14 @@ namespace KNmIcfinBD
         }
 
         /// <summary>
-        /// Must be called before any other member. It replaces the channel without closing the
-        /// previous one.
+        /// Must be called before any other member. It closes or aborts the previous channel
+        /// before replacing it.
         /// </summary>
         public void Set_Appserver(String valueA, String valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            Dispose();
 
             // ServiceWrapper is built from the two arguments as given. Only its Channel is kept.
             ServiceWrapper<IKNmIcfinWCF> factory =
