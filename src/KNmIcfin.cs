@@ -54,7 +54,7 @@ namespace KNmIcfinBD
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 // COM callers get DBNull instead of null when the server returns nothing.
-                return data != null ? data : (object)System.DBNull.Value;
+                return data != null ? data : System.DBNull.Value;
 
             }
             catch (FaultException fe)
@@ -69,7 +69,7 @@ namespace KNmIcfinBD
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
-                return data != null ? data : (object)System.DBNull.Value;
+                return data != null ? data : System.DBNull.Value;
             }
             catch (CommunicationException ce)
             {
@@ -304,9 +304,8 @@ namespace KNmIcfinBD
                 // Keep the login input so InicializaServer can repeat this login after a
                 // reconnect.
                 g_data_in = p_data_in;
-                object[] pDataIN = ((object[])p_data_in);
                 object[] pDataOut;
-                int x = com.ProgramLogin(pDataIN, out pDataOut, out p_txtError);
+                int x = com.ProgramLogin((object[])p_data_in, out pDataOut, out p_txtError);
                 p_data_out = pDataOut;
                 return x;
             }
@@ -347,7 +346,7 @@ namespace KNmIcfinBD
             }
             else
             {
-                LocalData = ((object[])pDataIN);
+                LocalData = (object[])pDataIN;
             }
             try
             {
@@ -431,9 +430,8 @@ namespace KNmIcfinBD
         {
             try
             {
-                object[] LocalArrPrograma = ((object[])pArrPrograma);
                 object[] LocalDataOut;
-                com.BuscarPathProgramaArreglo(LocalArrPrograma, pStParams, pStTipUsua, pStCodUsua, out LocalDataOut);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out LocalDataOut);
                 pDataOUT = LocalDataOut;
             }
             catch (FaultException fe)
@@ -459,9 +457,7 @@ namespace KNmIcfinBD
         {
             try
             {
-                object[] LocalDataIn = ((object[])pDataIN);
-                int x = com.GenerarRMT(LocalDataIn);
-                return x;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException fe)
             {
@@ -486,8 +482,7 @@ namespace KNmIcfinBD
         {
             try
             {
-                object[] LocalDataIn = ((object[])pDataIN);
-                com.AsignaEmpresa(LocalDataIn);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException fe)
             {
@@ -512,9 +507,8 @@ namespace KNmIcfinBD
         {
             try
             {
-                object[] LocalDataIn = ((object[])pDataIN);
                 object[] LocalDataOut;
-                int x = com.EjecutarSQL(LocalDataIn, out LocalDataOut, out pStError);
+                int x = com.EjecutarSQL((object[])pDataIN, out LocalDataOut, out pStError);
                 pDataOUT = LocalDataOut;
                 return x;
             }
@@ -527,9 +521,8 @@ namespace KNmIcfinBD
                 // EjecutarSQL retries once after a reconnect only when the request never reached
                 // the server.
                 InicializaServer();
-                object[] LocalDataIn = ((object[])pDataIN);
                 object[] LocalDataOut;
-                int x = com.EjecutarSQL(LocalDataIn, out LocalDataOut, out pStError);
+                int x = com.EjecutarSQL((object[])pDataIN, out LocalDataOut, out pStError);
                 pDataOUT = LocalDataOut;
                 return x;
             }
@@ -553,9 +546,8 @@ namespace KNmIcfinBD
         {
             try
             {
-                object[] LocalDataIn = ((object[])pDataIn);
                 object[] LocalDataOut;
-                int x = com.GenericMethod(LocalDataIn, out LocalDataOut, out pStError);
+                int x = com.GenericMethod((object[])pDataIn, out LocalDataOut, out pStError);
                 pDataOut = LocalDataOut;
                 return x;
             }
@@ -607,11 +599,7 @@ namespace KNmIcfinBD
             Dispose();
 
             // ServiceWrapper is built from the two arguments as given. Only its Channel is kept.
-            ServiceWrapper<IKNmIcfinWCF> factory =
-            new ServiceWrapper<IKNmIcfinWCF>(valueA, valueB);
-
-
-            com = factory.Channel;
+            com = new ServiceWrapper<IKNmIcfinWCF>(valueA, valueB).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)
