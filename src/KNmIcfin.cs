@@ -128,7 +128,7 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 data = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref LocalParams, ref OwnerData);
@@ -136,7 +136,7 @@ namespace KNmIcfinBD
                 Params = "";
                 return data;
             }
-            catch (TimeoutException te)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 data = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref LocalParams, ref OwnerData);
@@ -173,7 +173,7 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 // Reconnect and retry once. Timeouts are not retried here and are reported with
                 // the inactivity message.
@@ -200,7 +200,7 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -225,7 +225,7 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -250,7 +250,7 @@ namespace KNmIcfinBD
             {
                 throw new System.Runtime.InteropServices.COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
