@@ -41,8 +41,7 @@ public class ReconnectTests : StandIn
         Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
 
         // Logs in again, as the message asks.
-        Bridge.Set_Appserver("localhost", Port.ToString());
-        Bridge.ProgramLogin(new object[] { "ana", "secreto" }, out answer, out error);
+        LogIn();
         Restart("secreto");
         int errors;
         object owner = null;

@@ -20,6 +20,12 @@ public abstract class StandIn : IDisposable
 
     protected StandIn()
     {
+        LogIn();
+    }
+
+    /// <summary>Connects the bridge to the server and logs in as ana.</summary>
+    protected void LogIn()
+    {
         object session;
         string error;
         Bridge.Set_Appserver("localhost", Port.ToString());
